@@ -1,0 +1,15 @@
+using System;
+using System.Net;
+using WS2Client.Cytavio;
+
+namespace WS2Client
+{
+	static class Program
+	{
+		[STAThread]
+		static void Main()
+		{
+			ServicePointManager.CertificatePolicy = new TrustAllCertificatePolicy();
+		}
+	}
+}
