@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Windows.Forms;
 using WS2Client.Cytavio;
 
 namespace WS2Client
@@ -10,6 +11,7 @@ namespace WS2Client
 		static void Main()
 		{
 			ServicePointManager.CertificatePolicy = new TrustAllCertificatePolicy();
+			Application.Run(new MainForm());
 		}
 	}
 }

@@ -15,17 +15,17 @@ namespace WS2Client.Tests
 			this.server = server;
 		}
 
-		CytavioRun Start(string password, string signCert)
+		static CytavioRun Start(string url, string password, string signCert)
 		{
 			CytavioRun run = new CytavioRun();
-			run.Init(server.Url, server.Url, "user", password, null, signCert == null ? null : ViewTests.Load(signCert));
+			run.Init(url, url, "user", password, null, signCert == null ? null : ViewTests.Load(signCert));
 			return run;
 		}
 
 		[Fact]
 		public void RunSynchronousSendsEachParameterType()
 		{
-			CytavioRun run = Start("secret", null);
+			CytavioRun run = Start(server.Url, "secret", null);
 			run.AddBoolParam("Active", true);
 			run.AddDateParam("From", new DateTime(2026, 1, 2));
 			run.AddDateTimeParam("Until", new DateTime(2026, 12, 31, 23, 59, 58));
@@ -45,7 +45,7 @@ namespace WS2Client.Tests
 		[Fact]
 		public void RunAsynchronousKeepsResultForCheckRQResult()
 		{
-			CytavioRun run = Start("secret", null);
+			CytavioRun run = Start(server.Url, "secret", null);
 			run.AddStringParam("CustomerNo", "2002");
 			OutParamsShared accepted = run.RunAsynchronous("ASYNC01");
 			Assert.Equal(1, accepted.Code);
@@ -58,7 +58,7 @@ namespace WS2Client.Tests
 		[Fact]
 		public void GetActualDateTimeIsTheServersClock()
 		{
-			OutParamsShared result = Start("secret", null).GetActualDateTime();
+			OutParamsShared result = Start(server.Url, "secret", null).GetActualDateTime();
 			DateTime now = XmlConvert.ToDateTime(result.Result, XmlDateTimeSerializationMode.Local);
 			Assert.InRange((now - DateTime.Now).TotalSeconds, -60, 60);
 		}
@@ -66,7 +66,7 @@ namespace WS2Client.Tests
 		[Fact]
 		public void SignedRequestAndSignedResponse()
 		{
-			CytavioRun run = Start("secret", "client.pfx");
+			CytavioRun run = Start(server.Url, "secret", "client.pfx");
 			run.GetActualDateTime();
 			XmlDocument request = run.getSoapRequest();
 			XmlNamespaceManager ns = new XmlNamespaceManager(request.NameTable);
@@ -82,8 +82,7 @@ namespace WS2Client.Tests
 		{
 			using (Server unsigned = new Server(false))
 			{
-				CytavioRun run = new CytavioRun();
-				run.Init(unsigned.Url, unsigned.Url, "user", "secret", null, ViewTests.Load("client.pfx"));
+				CytavioRun run = Start(unsigned.Url, "secret", "client.pfx");
 				run.GetActualDateTime();
 				Assert.Null(run.signCertResponse());
 			}
@@ -92,7 +91,7 @@ namespace WS2Client.Tests
 		[Fact]
 		public void WrongPasswordIsAFault()
 		{
-			SoapException fault = Assert.ThrowsAny<SoapException>(() => Start("wrong", null).GetActualDateTime());
+			SoapException fault = Assert.ThrowsAny<SoapException>(() => Start(server.Url, "wrong", null).GetActualDateTime());
 			Assert.Contains("Wrong password", fault.Message);
 		}
 	}

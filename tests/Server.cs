@@ -2,6 +2,10 @@ using System;
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using Xunit;
+
+// CytavioRun appends to one log.txt, which two runs at once can't share.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace WS2Client.Tests
 {

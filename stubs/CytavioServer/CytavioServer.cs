@@ -19,9 +19,9 @@ namespace CytavioServer
 {
 	static class Program
 	{
-		const string Soap = "http://schemas.xmlsoap.org/soap/envelope/";
-		const string Wsse = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd";
-		const string Wsu = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-utility-1.0.xsd";
+		const string Soap = Security.SoapNs;
+		const string Wsse = Security.WsseNs;
+		const string Wsu = Security.WsuNs;
 		const string Ns = "urn:cytavio/";
 
 		static string user;
@@ -71,7 +71,7 @@ namespace CytavioServer
 			XmlNamespaceManager ns = new XmlNamespaceManager(request.NameTable);
 			ns.AddNamespace("soap", Soap);
 			ns.AddNamespace("wsse", Wsse);
-			ns.AddNamespace("ds", "http://www.w3.org/2000/09/xmldsig#");
+			ns.AddNamespace("ds", System.Security.Cryptography.Xml.SignedXml.XmlDsigNamespaceUrl);
 			ns.AddNamespace("c", Ns);
 			Authenticate(request, ns);
 			XmlElement call = (XmlElement)request.SelectSingleNode("/soap:Envelope/soap:Body/*", ns);

@@ -44,9 +44,9 @@ namespace Microsoft.Web.Services2.Security
 	/// </summary>
 	public class Security
 	{
-		internal const string SoapNs = "http://schemas.xmlsoap.org/soap/envelope/";
-		internal const string WsseNs = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd";
-		internal const string WsuNs = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-utility-1.0.xsd";
+		public const string SoapNs = "http://schemas.xmlsoap.org/soap/envelope/";
+		public const string WsseNs = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd";
+		public const string WsuNs = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-utility-1.0.xsd";
 
 		public readonly ArrayList Tokens = new ArrayList();
 		public readonly ArrayList Elements = new ArrayList();

@@ -82,7 +82,6 @@ namespace Microsoft.Web.Services2
 			public override string Method { get { return request.Method; } set { request.Method = value; } }
 			public override string ContentType { get { return request.ContentType; } set { request.ContentType = value; } }
 			public override WebHeaderCollection Headers { get { return request.Headers; } set { request.Headers = value; } }
-			public override Uri RequestUri { get { return request.RequestUri; } }
 
 			public override Stream GetRequestStream()
 			{
@@ -97,11 +96,6 @@ namespace Microsoft.Web.Services2
 					stream.Write(envelope, 0, envelope.Length);
 				}
 				return request.GetResponse();
-			}
-
-			public override void Abort()
-			{
-				request.Abort();
 			}
 		}
 	}
