@@ -36,8 +36,9 @@ namespace WS2Client
 			tPassword.PasswordChar = '*';
 			X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
 			store.Open(OpenFlags.ReadOnly);
-			cLoginCert = AddCertList(4, "Login certificate", store.Certificates);
-			cSignCert = AddCertList(5, "Sign certificate", store.Certificates);
+			X509Certificate2Collection certificates = store.Certificates;
+			cLoginCert = AddCertList(4, "Login certificate", certificates);
+			cSignCert = AddCertList(5, "Sign certificate", certificates);
 			store.Close();
 			cShowFID = Add(new CheckBox(), 8, 164, 200, 20, "Show FID");
 			cShowFID.CheckedChanged += delegate { ShowDefinitions(); };
