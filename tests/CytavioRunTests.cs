@@ -1,6 +1,8 @@
 using System;
+using System.Security.Cryptography;
 using System.Web.Services.Protocols;
 using System.Xml;
+using Microsoft.Web.Services2.Security;
 using WS2Client.Cytavio;
 using Xunit;
 
@@ -75,6 +77,9 @@ namespace WS2Client.Tests
 			Assert.EndsWith("#PasswordDigest", request.SelectSingleNode("//wsse:Security/wsse:UsernameToken/wsse:Password/@Type", ns).Value);
 			Assert.NotNull(request.SelectSingleNode("//wsse:Security/ds:Signature", ns));
 			Assert.Equal(ViewTests.Load("server.pfx").Thumbprint, run.signCertResponse().Thumbprint);
+			// The signature covers the body: a changed body no longer verifies.
+			request.DocumentElement.LastChild.InnerXml = "";
+			Assert.ThrowsAny<CryptographicException>(() => Security.ReadFrom(request));
 		}
 
 		[Fact]

@@ -303,9 +303,9 @@ namespace WS2Client.Cytavio
 				ctx.Security.Tokens.Add(signToken); 
 				MessageSignature sig = new MessageSignature(signToken); 
             
-				// The signature references only the username token by its Id, using exclusive
-				// canonicalization. The X509 token is added beforehand so the signature can point
-				// to it.
+				// Besides the body, which a message signature signs by default, the signature
+				// references the username token by its Id, using exclusive canonicalization. The
+				// X509 token is added beforehand so the signature can point to it.
 				SignatureReference wsaToActorSigRef = new SignatureReference("#" + token.Id); 
 				wsaToActorSigRef.AddTransform(new XmlDsigExcC14NTransform()); 
 

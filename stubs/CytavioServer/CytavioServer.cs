@@ -12,7 +12,6 @@ using System.Text;
 using System.Xml;
 using Microsoft.Web.Services2.Security;
 using Microsoft.Web.Services2.Security.Tokens;
-using Microsoft.Web.Services2.Security.Xml;
 using Cert = Microsoft.Web.Services2.Security.X509.X509Certificate;
 
 namespace CytavioServer
@@ -175,12 +174,8 @@ namespace CytavioServer
 		{
 			Security security = new Security();
 			X509SecurityToken token = new X509SecurityToken(certificate);
-			MessageSignature signature = new MessageSignature(token);
-			SignatureReference body = new SignatureReference("#Body");
-			body.AddTransform(new XmlDsigExcC14NTransform());
-			signature.AddReference(body);
 			security.Tokens.Add(token);
-			security.Elements.Add(signature);
+			security.Elements.Add(new MessageSignature(token));
 			security.WriteTo(response);
 		}
 	}

@@ -53,7 +53,8 @@ namespace Microsoft.Web.Services2.Security
 
 		/// <summary>
 		/// Adds a wsse:Security header with each token, then a ds:Signature for each
-		/// MessageSignature, made with its certificate's private key over its references.
+		/// MessageSignature, made with its certificate's private key over soap:Body, as a WSE
+		/// message signature signs it by default, and over its references.
 		/// </summary>
 		public void WriteTo(XmlDocument envelope)
 		{
@@ -63,6 +64,11 @@ namespace Microsoft.Web.Services2.Security
 			{
 				security.AppendChild(token.GetXml(envelope));
 			}
+			XmlElement body = envelope.DocumentElement["Body", SoapNs];
+			if (Elements.Count > 0 && body.GetAttribute("Id", WsuNs) == "")
+			{
+				body.Attributes.Append(envelope.CreateAttribute("wsu", "Id", WsuNs)).Value = "Body-" + Guid.NewGuid();
+			}
 			// Reloaded, so that the signatures cover the envelope as the receiver reads it.
 			envelope.LoadXml(envelope.OuterXml);
 			security = (XmlElement)Header(envelope).LastChild;
@@ -71,6 +77,9 @@ namespace Microsoft.Web.Services2.Security
 				SignedXml signed = new WsuSignedXml(envelope);
 				signed.SigningKey = ((X509SecurityToken)signature.SigningToken).Certificate.PrivateKey;
 				signed.SignedInfo.CanonicalizationMethod = SignedXml.XmlDsigExcC14NTransformUrl;
+				SignatureReference bodyReference = new SignatureReference("#" + body.GetAttribute("Id", WsuNs));
+				bodyReference.AddTransform(new XmlDsigExcC14NTransform());
+				signed.AddReference(bodyReference);
 				foreach (SignatureReference signatureReference in signature.References)
 				{
 					signed.AddReference(signatureReference);
