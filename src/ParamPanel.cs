@@ -122,13 +122,19 @@ namespace WS2Client
                 if ((myStream = openFileDialog1.OpenFile()) != null)
                 {
                     TextReader tr = new StreamReader(myStream);
-                    XmlDocument d = new XmlDocument();
-                    // Loading through XmlDocument means a malformed file throws before the node is
-                    // touched.
-                    d.Load(tr);
-                    node.InnerXml = d.OuterXml;
-                    tr.Close();
-                    myStream.Close();
+                    try
+                    {
+                        XmlDocument d = new XmlDocument();
+                        // Loading through XmlDocument means a malformed file throws before the node is
+                        // touched. Only the root element is taken, so an XML declaration is left out.
+                        d.Load(tr);
+                        node.InnerXml = d.DocumentElement.OuterXml;
+                    }
+                    finally
+                    {
+                        tr.Close();
+                        myStream.Close();
+                    }
                 }
             }
 
