@@ -50,7 +50,6 @@ namespace WS2Client.Cytavio
 		public CytavioRun()
 		{
 		} 
-		private static RemoteCertificateValidationCallback l;
 		public void Init(string URL, string targetURL, string userName, string password, X509Certificate loginCert, X509Certificate signCert)
 		{
 			  // This handler is added to the process-wide ServicePointManager on every Init call.
@@ -98,8 +97,7 @@ namespace WS2Client.Cytavio
 			// context that the call consumes.
 			this.SignSoap();
 
-			OutParams res = null;
-			res = e_trace.RunSynchrous(a_InParams);
+			OutParams res = e_trace.RunSynchrous(a_InParams);
 			return new OutParamsShared(res.RQID, res.Result, res.RQState.Code, res.RQState.Description);
 		}
 
@@ -110,8 +108,7 @@ namespace WS2Client.Cytavio
 
 			this.SignSoap();
 
-			OutParams res = null;
-			res = e_trace.RunAsynchrous(a_InParams);
+			OutParams res = e_trace.RunAsynchrous(a_InParams);
 			return new OutParamsShared(res.RQID, res.Result, res.RQState.Code, res.RQState.Description);
 		}
 
@@ -119,8 +116,7 @@ namespace WS2Client.Cytavio
 		{
 			this.SignSoap();
 
-			OutParams res = null;
-			res = e_trace.CheckRQResult(RQID);
+			OutParams res = e_trace.CheckRQResult(RQID);
 			return new OutParamsShared(res.RQID, res.Result, res.RQState.Code, res.RQState.Description);
 		}
 
@@ -128,8 +124,7 @@ namespace WS2Client.Cytavio
 		{
 			this.SignSoap();
 			log("calling webservice.GetActualDateTime.start");
-			OutParams res = null;
-			res = e_trace.GetActualDateTime();
+			OutParams res = e_trace.GetActualDateTime();
 			log("calling webservice.GetActualDateTime.end");
 			return new OutParamsShared(res.RQID, res.Result, res.RQState.Code, res.RQState.Description);
 		}
@@ -161,8 +156,7 @@ namespace WS2Client.Cytavio
 
 					if (signature.SigningToken is X509SecurityToken)
 					{  
-						X509Certificate cert = ((X509SecurityToken)signature.SigningToken).Certificate;
-						return cert;
+						return ((X509SecurityToken)signature.SigningToken).Certificate;
 					}
 				}
 			}
