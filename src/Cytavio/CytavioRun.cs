@@ -300,10 +300,10 @@ namespace WS2Client.Cytavio
 				// Besides the body, which a message signature signs by default, the signature
 				// references the username token by its Id, using exclusive canonicalization. The
 				// X509 token is added beforehand so the signature can point to it.
-				SignatureReference wsaToActorSigRef = new SignatureReference("#" + token.Id); 
-				wsaToActorSigRef.AddTransform(new XmlDsigExcC14NTransform()); 
+				SignatureReference tokenSigRef = new SignatureReference("#" + token.Id); 
+				tokenSigRef.AddTransform(new XmlDsigExcC14NTransform()); 
 
-				sig.AddReference(wsaToActorSigRef);
+				sig.AddReference(tokenSigRef);
 				ctx.Security.Elements.Add(sig);
 			}
 		}
