@@ -31,7 +31,7 @@ namespace WS2Client
 			return mCert;
 		}
 		
-		public string GetSerialNummber ()
+		public string GetSerialNumber ()
 		{
 			string SN = "";
 			if (mCert == null)
@@ -75,12 +75,12 @@ namespace WS2Client
 		{
 			string SN = "";
 			string issuer = "";
-			string subject = "";;
+			string subject = "";
 			if (mCert == null)
 			{
 				return "";
 			}
-			SN = GetSerialNummber();
+			SN = GetSerialNumber();
 			issuer = GetIssuer();
 			subject = GetSubject();
 			return "Certificate SN: " + SN + " subject: \"" + subject + "\" issuer: \"" + issuer + "\"";

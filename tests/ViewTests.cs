@@ -17,7 +17,7 @@ namespace WS2Client.Tests
 		{
 			// client.pfx: serial 0A1B2C3D4E, subject O=Client Org, issued by O=Test CA Org.
 			ViewCert view = new ViewCert(Load("client.pfx"));
-			Assert.Equal("4E-3D-2C-1B-0A", view.GetSerialNummber());
+			Assert.Equal("4E-3D-2C-1B-0A", view.GetSerialNumber());
 			Assert.Equal("Client Org", view.GetSubject());
 			Assert.Equal("Test CA Org", view.GetIssuer());
 			Assert.Equal("Certificate SN: 4E-3D-2C-1B-0A subject: \"Client Org\" issuer: \"Test CA Org\"", view.GetCertDescription());
@@ -29,7 +29,7 @@ namespace WS2Client.Tests
 		{
 			ViewCert view = new ViewCert(null);
 			Assert.Equal("Certificate does not exist", view.ToString());
-			Assert.Equal("", view.GetSerialNummber() + view.GetSubject() + view.GetIssuer() + view.GetCertDescription());
+			Assert.Equal("", view.GetSerialNumber() + view.GetSubject() + view.GetIssuer() + view.GetCertDescription());
 		}
 
 		[Fact]
